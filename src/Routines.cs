@@ -303,6 +303,7 @@ namespace CvrtJalmelio
         {
             // The list and Vr.DescCount-based indexing both assume a fresh start for each file.
             lbContainers.Clear();
+            Vr.DescCount = 0;
             Vr.ExtractLines = 0;
 
             if (Vr.sr != null)
