@@ -35,10 +35,7 @@ namespace CvrtJalmelio.Tests
             }
         }
     }
-}
 
-namespace CvrtJalmelio.Tests
-{
     /// <summary>
     /// Builds the lines of a Mazatrol program dump: record lines of eight 16-character blocks
     /// (block type at character 3 of each) and description lines of hex text ended by 00.
