@@ -50,7 +50,7 @@ namespace CvrtJalmelio.Tests
         [Fact]
         public void AMissingDatabaseFailsEveryCallAndIsNotCreated()
         {
-            Vr.DbaseLocn = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".db");
+            Vr.DbaseLocn = Settings.TempPath(".db");
 
             Assert.False(dbase.LoadMazatrolCnc());
             Assert.False(dbase.Load_ISO_CncVr());

@@ -32,7 +32,7 @@ namespace CvrtJalmelio.Tests
         public void ReportsEachFailure(string Index, string Content, string Message)
         {
             string Db = Settings.Make(Machine);
-            string Program = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".MZT");
+            string Program = Settings.TempPath(".MZT");
             if (Content != null)
             {
                 File.WriteAllText(Program, Content);

@@ -25,7 +25,7 @@ namespace CvrtJalmelio.Tests
         [Fact]
         public void ExtractStartFailsOnAMissingFile()
         {
-            Vr.MazatrolExtractFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".MZT");
+            Vr.MazatrolExtractFile = Settings.TempPath(".MZT");
 
             Assert.False(Routines.ExtractStart());
         }

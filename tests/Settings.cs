@@ -15,9 +15,17 @@ namespace CvrtJalmelio.Tests
     {
         public const string Mazatrol = "INSERT INTO MAZATROL (Nm, Dc, Md, Cp, Br, Bf, Extn, Switch, AutoPort, ParaJulian, Tp, SaveFolder, Excel) VALUES ";
 
+        /// <summary>
+        /// A new path in the temp folder, with no file at it yet.
+        /// </summary>
+        public static string TempPath(string Extension)
+        {
+            return Path.Combine(Path.GetTempPath(), Guid.NewGuid() + Extension);
+        }
+
         public static string Make(params string[] Rows)
         {
-            string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".db");
+            string Path = TempPath(".db");
             string Schema = File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "schema.sql"));
             Query(Path, Schema + string.Join(";", Rows));
             Vr.DbaseLocn = Path;
@@ -71,7 +79,7 @@ namespace CvrtJalmelio.Tests
 
         public static string File(params string[] Lines)
         {
-            string Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".MZT");
+            string Path = Settings.TempPath(".MZT");
             System.IO.File.WriteAllLines(Path, Lines);
             return Path;
         }
