@@ -141,7 +141,7 @@ namespace CvrtJalmelio
                     case 5: // Mazatrol Matrix M32W T4
                     case 15: // Mazatrol Matrix M48W T4
                         {
-                            if (String.Compare(Vr.MazakStr, 0, "1100", 0, 3, true) == 0)
+                            if (String.Compare(Vr.MazakStr, 0, "1100", 0, 4, true) == 0)
                             {
                                 GetT4WorkNos();
                             }

@@ -366,7 +366,7 @@ namespace CvrtJalmelio
                         break;
 
                     case 5: case 15:                            // Nexus or ON Turret
-                        if (String.Compare(Vr.MazakStr, 0, "1100", 0, 3, true) == 0)
+                        if (String.Compare(Vr.MazakStr, 0, "1100", 0, 4, true) == 0)
                         {
                             GetT4WorkNos();
                         }

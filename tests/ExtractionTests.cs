@@ -39,6 +39,7 @@ namespace CvrtJalmelio.Tests
         [InlineData(19, "300", 5, "0012345", "1100", 26, "BODY", "74565 - BODY")]
         [InlineData(18, "300", 8, "1234", "1100", 26, "BODY", "4660 - BODY")]
         [InlineData(6, "110083", 8, "1A", "1104", 32, "BODY-1234567", "26 - BODY-123456")]     // 11 characters
+        [InlineData(5, "1100", 4, "3412", "1104", 32, "BODY-123456", "4660 - BODY-123456")]     // not a work-number line
         public void ReadsEachModelsDescription(int Model, string Prefix, int At, string Number, string Intro, int DescAt,
             string Text, string Expected)
         {

@@ -20,6 +20,9 @@ namespace CvrtJalmelio.Tests
 
             Assert.Equal(Dump.Model8Entries, ExtractFile(8, Dump.File(Dump.Model8())));
             Assert.Equal("4660 - BODY|22136|TOOL-1", ExtractFile(1, Dump.File(Line, Dump.Desc("1100", 62, "BODY"))));
+            // A model 5 "1104" description line is not read as a "1100" work-number line.
+            Assert.Equal("4660 - BODY-123456", ExtractFile(5, Dump.File(Dump.Record("1100", 4, "3412"),
+                Dump.Desc("1104", 32, "BODY-123456"))));
         }
 
         [Fact]
