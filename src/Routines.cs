@@ -27,11 +27,10 @@ namespace CvrtJalmelio
                     Vr.IntHexStr = IntVal.ToString("X7");
                     break;
 
-                // Writes the value back with its two bytes swapped, matching the low-byte-first
-                // reading. For example, 4660 becomes "1234" and is then swapped to "3412".
+                // High digit first, as HexxyConvert reads this model. For example, 4660 becomes
+                // "1234".
                 case 99:        // Genos iE460
                     Vr.IntHexStr = IntVal.ToString("X4");
-                    Vr.IntHexStr = SwapTwo(Vr.IntHexStr);
                     break;
 
                 default:

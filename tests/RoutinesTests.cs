@@ -36,7 +36,7 @@ namespace CvrtJalmelio.Tests
         [Theory]
         [InlineData(8, 4660, "1234")]
         [InlineData(9, 74565, "0012345")]
-        [InlineData(99, 4660, "3412")]      // bytes swapped
+        [InlineData(99, 4660, "1234")]      // high digit first, as its reader takes it
         public void MakeHexWritesEachModelsDigits(int Model, ulong Value, string Hex)
         {
             Vr.MachModel = Model;
@@ -48,6 +48,7 @@ namespace CvrtJalmelio.Tests
         [Theory]
         [InlineData(8, 4660)]
         [InlineData(9, 74565)]
+        [InlineData(99, 4660)]
         public void HexxyConvertReadsBackWhatMakeHexWrote(int Model, ulong Value)
         {
             Vr.MachModel = Model;
