@@ -798,7 +798,7 @@ namespace CvrtJalmelio
                                 }
                             case 'A':
                                 {
-                                    Vr.Containers.Add("MAINTENANCE");
+                                    Vr.Containers.Add("TOOL LIFE");
                                     return;
                                 }
                             case '8':

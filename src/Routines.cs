@@ -751,7 +751,7 @@ namespace CvrtJalmelio
                         case '5': lbContainers.Add("WORK SHEET"); break;    // Work Coordinate Offset
                         case '6': lbContainers.Add("CHUCK"); break;         // Chucking/Part Zero
                         case '7': lbContainers.Add("CCOND"); break;         // Cut Conditions
-                        case 'A': lbContainers.Add("MAINTENANCE"); break;   // Tool Life
+                        case 'A': lbContainers.Add("TOOL LIFE"); break;     // Tool Life
                         case '8': lbContainers.Add("MACRO"); break;         // Macro Variable Define
                         default: lbContainers.Add("UNKNOWN"); break;
                     }
