@@ -44,8 +44,7 @@ namespace CvrtJalmelio
                     {
                         for (int i = 0; i < Bound; i++)
                         {
-                            string TempX = Vr.WorkNosArray[i].ToString();
-                            Vr.WorkNos = Vr.WorkNos + TempX + "\r\n";
+                            Vr.WorkNos = Vr.WorkNos + Vr.WorkNosArray[i].ToString() + "\r\n";
                         }
                     }
                     return true;
@@ -919,11 +918,10 @@ namespace CvrtJalmelio
             // The index comes from Vr.DescCount, not from the argument. Both callers pass
             // DescCount, so the two are the same.
             int Poz = Vr.DescCount;
-            string TempDesc = "";       // A working string.
 
             // If there are fewer entries than descriptions, this throws. The catch in
             // ExtractHandler swallows it, so the description is lost.
-            TempDesc = Vr.Containers[Poz].ToString();
+            string TempDesc = Vr.Containers[Poz].ToString();
             TempDesc = TempDesc + " - " + Vr.DescStr;
 
             // Removing the entry and inserting it again at the same index replaces that entry with

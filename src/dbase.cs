@@ -32,8 +32,7 @@ namespace CvrtJalmelio
         /// </summary>
         public static bool MakeConnection()
         {
-            string location = Vr.DbaseLocn;
-            string connection =  string.Format("Data Source={0};New=False;Version=3", location);
+            string connection = string.Format("Data Source={0};New=False;Version=3", Vr.DbaseLocn);
             try
             {
                 SqlConn = new SQLiteConnection(connection);
@@ -125,9 +124,7 @@ namespace CvrtJalmelio
         /// </summary>
         public static int ReturnOne(string Value)
         {
-            int I;
-            I = int.Parse(Value.Substring(0, 1));
-            return I;
+            return int.Parse(Value.Substring(0, 1));
         }
 
         /// <summary>
@@ -136,9 +133,7 @@ namespace CvrtJalmelio
         /// </summary>
         public static int ReturnTwo(string Value)
         {
-            int I;
-            I = int.Parse(Value.Substring(0, 2));
-            return I;
+            return int.Parse(Value.Substring(0, 2));
         }
 
 	    /// <summary>
@@ -150,10 +145,8 @@ namespace CvrtJalmelio
             MakeConnection();            
             try
             {
-                string strValue;
                 SqlCmd = SqlConn.CreateCommand();
-                strValue = "Delete From Job";
-                SqlCmd.CommandText = strValue;
+                SqlCmd.CommandText = "Delete From Job";
                 SqlCmd.ExecuteNonQuery();   
                 return true; 
             }
@@ -194,11 +187,10 @@ namespace CvrtJalmelio
 		    Vr.UserLineDelay = new System.Collections.ArrayList();
 		    Vr.UseExcel = new System.Collections.ArrayList();
 		    MakeConnection();
-		    string strValue = "SELECT * FROM MAZATROL";
 		    try
 		    {
 			    SqlCmd = SqlConn.CreateCommand();
-			    SqlCmd.CommandText = strValue;
+			    SqlCmd.CommandText = "SELECT * FROM MAZATROL";
 			    SQLiteDataReader rdr = SqlCmd.ExecuteReader();
 			    // A row without one of these columns throws from GetOrdinal. The catch then
 			    // returns false, leaving the lists only partly filled.
@@ -346,11 +338,10 @@ namespace CvrtJalmelio
         {
             ClearIsoArrays();
             MakeConnection();
-            string StrValue = "SELECT * FROM ISO";
             try
             {              
                 SqlCmd = SqlConn.CreateCommand();
-                SqlCmd.CommandText = StrValue;
+                SqlCmd.CommandText = "SELECT * FROM ISO";
                 SQLiteDataReader rdr = SqlCmd.ExecuteReader();
                 while (rdr.Read())
                 {
