@@ -42,12 +42,9 @@ namespace CvrtJalmelio
         /// Works on Vr.IntHexStr, so MakeHex must have set it first. It needs at least four
         /// characters and returns the last pair followed by the first pair.
         /// </summary>
-        public static string SwapTwo(string IntVal)
+        public static string SwapTwo(string HexStr)
         {
-            string A, B;
-            A = Vr.IntHexStr.Substring(2, 2);
-            B = Vr.IntHexStr.Substring(0, 2);
-            return (A + B);
+            return Vr.IntHexStr.Substring(2, 2) + Vr.IntHexStr.Substring(0, 2);
         }
 
         /// <summary>
@@ -111,15 +108,14 @@ namespace CvrtJalmelio
         public static ulong CalcCheckSum(string TheBuf)
         {
             ulong HexVal, Result = 0;
-            bool ck = false;
-            string bs = TheBuf; // theBuf = recBuf
-            foreach (char ch in bs)
+            bool EtxSeen = false;
+            foreach (char ch in TheBuf)
             {
                 // Convert.ToByte throws an OverflowException for any character above 255, so such
                 // a character aborts the whole checksum.
                 if (Convert.ToByte(ch) != 0x03)
                 {
-                    if (!ck)
+                    if (!EtxSeen)
                     {
                         HexVal = HexCheckConvert(ch);       // hex char converted to value
                         Result = Result + HexVal;           // value added to existing data
@@ -133,7 +129,7 @@ namespace CvrtJalmelio
                 }
                 else
                 {
-                    ck = true;                              // stop calc on 3 (ETX) char
+                    EtxSeen = true;                         // stop calc on 3 (ETX) char
                 }
             }
             return Result;                                  // return checksum
@@ -144,7 +140,7 @@ namespace CvrtJalmelio
         /// reset to '0' first, so the slots a layout does not fill add nothing. The result is also
         /// left in Vr.Total, which SegmentAction reads after the call.
         /// </summary>
-        public static ulong HexxyConvert(char[] Ftemp)
+        public static ulong HexxyConvert(char[] Nd)
         {
             Vr.Val16m = 0;
             Vr.Val1m = 0;
@@ -163,17 +159,17 @@ namespace CvrtJalmelio
             Vr.Total = 0;
             switch (Vr.MachModel)
             {
-                // Seven digits, most significant first, so Ftemp needs at least 7 elements.
+                // Seven digits, most significant first, so Nd needs at least 7 elements.
                 // GetFusionWorkNos copies exactly 7 for these models.
                 case 9:
                 case 19:                                // INTEGREX200 & 300, Q200 & Q300, & 460v5ax & 560v5ax
-                    Vr.Ch16m = Ftemp[0];
-                    Vr.Ch1m = Ftemp[1];
-                    Vr.Ch65k = Ftemp[2];
-                    Vr.Ch4k = Ftemp[3];
-                    Vr.Ch256 = Ftemp[4];
-                    Vr.Ch16 = Ftemp[5];
-                    Vr.Ch1 = Ftemp[6];
+                    Vr.Ch16m = Nd[0];
+                    Vr.Ch1m = Nd[1];
+                    Vr.Ch65k = Nd[2];
+                    Vr.Ch4k = Nd[3];
+                    Vr.Ch256 = Nd[4];
+                    Vr.Ch16 = Nd[5];
+                    Vr.Ch1 = Nd[6];
                     break;
                 case 7:                                 // Integrex 300
                 case 8:                                 // Classics
@@ -181,26 +177,26 @@ namespace CvrtJalmelio
                 case 17:                                // Classic A
                 case 18:                                // CTurns
 
-                    Vr.Ch4k = Ftemp[0];
-                    Vr.Ch256 = Ftemp[1];
-                    Vr.Ch16 = Ftemp[2];
-                    Vr.Ch1 = Ftemp[3];
+                    Vr.Ch4k = Nd[0];
+                    Vr.Ch256 = Nd[1];
+                    Vr.Ch16 = Nd[2];
+                    Vr.Ch1 = Nd[3];
                     break;
                 // Same big-endian four-digit order as the cases above, only assigned in reverse.
                 case 99:            // Genos iE340/460
-                    Vr.Ch1 = Ftemp[3];
-                    Vr.Ch16 = Ftemp[2];
-                    Vr.Ch256 = Ftemp[1];
-                    Vr.Ch4k = Ftemp[0];
+                    Vr.Ch1 = Nd[3];
+                    Vr.Ch16 = Nd[2];
+                    Vr.Ch256 = Nd[1];
+                    Vr.Ch4k = Nd[0];
                     break;
                 // The low byte comes first and the high byte second. For example, "3412" reads as
                 // 0x1234 = 4660. With GetSpecialWorkNo's '0' padding in slots 2 and 3, only the
                 // first two digits count, so "1A00" gives 26.
                 default:
-                    Vr.Ch16 = Ftemp[0];                 // Integrex 100/200
-                    Vr.Ch1 = Ftemp[1];
-                    Vr.Ch4k = Ftemp[2];
-                    Vr.Ch256 = Ftemp[3];
+                    Vr.Ch16 = Nd[0];                    // Integrex 100/200
+                    Vr.Ch1 = Nd[1];
+                    Vr.Ch4k = Nd[2];
+                    Vr.Ch256 = Nd[3];
                     break;
             }
             Vr.Val16m = HexConvert(Vr.Ch16m);
@@ -235,9 +231,9 @@ namespace CvrtJalmelio
             string Result = "";
             byte Key = 0x35, xVal;
 
-            foreach (char TheChars in Value)
+            foreach (char TheChar in Value)
             {
-                xVal = Convert.ToByte(TheChars);
+                xVal = Convert.ToByte(TheChar);
                 xVal = Convert.ToByte(xVal ^ Key);
                 Result = Result + Convert.ToChar(xVal);
                 Key++;
@@ -255,9 +251,9 @@ namespace CvrtJalmelio
             string Result = "";
             byte Key = 0x35, xVal;
 
-            foreach (char TheChars in Value)
+            foreach (char TheChar in Value)
             {
-                xVal = Convert.ToByte(TheChars);
+                xVal = Convert.ToByte(TheChar);
                 xVal = Convert.ToByte(xVal ^ Key);
                 Result = Result + Convert.ToChar(xVal);
                 Key++;
@@ -800,14 +796,14 @@ namespace CvrtJalmelio
         /// <summary>
         /// Decodes hex pairs starting at Posn into characters. With Count 0, it reads until a 00
         /// byte and drops control codes (31 and below). The terminator must occur before the line
-        /// ends, or indexing throws. Otherwise y rises by 2 per character and stops when it reaches
-        /// Count + 1, so Count / 2 characters are read: Count 22 gives 11 characters. Count must be
-        /// even for the loop to stop.
+        /// ends, or indexing throws. Otherwise Counter rises by 2 per character and stops when it
+        /// reaches Count + 1, so Count / 2 characters are read: Count 22 gives 11 characters. Count
+        /// must be even for the loop to stop.
         /// </summary>
         public static void GetDescription(int Posn, int Count)
         {
             ulong Ch1, Ch0;
-            int y = 1;
+            int Counter = 1;
             Vr.DescStr = "";
             if (Count == 0)
             {
@@ -828,12 +824,12 @@ namespace CvrtJalmelio
             {
                 do
                 {
-                    Ch1 = (HexConvert(Vr.MazakStr[Posn]) * 16); Posn++; y++;
-                    Ch0 = HexConvert(Vr.MazakStr[Posn]); Posn++; y++;
+                    Ch1 = (HexConvert(Vr.MazakStr[Posn]) * 16); Posn++; Counter++;
+                    Ch0 = HexConvert(Vr.MazakStr[Posn]); Posn++; Counter++;
                     Ch1 = Ch1 + Ch0;
                     Vr.DescStr = Vr.DescStr + Convert.ToChar(Ch1);
                 }
-                while (y != (Count + 1));
+                while (Counter != (Count + 1));
             }
             // The description is attached to the entry at the current Vr.DescCount, which then
             // advances. Descriptions therefore pair with entries purely by arrival order.
@@ -848,13 +844,12 @@ namespace CvrtJalmelio
         /// </summary>
         public static void AddToList(int DescCount)
         {
-            int h = Vr.DescCount;
-            string QString = "";
+            int Poz = Vr.DescCount;
 
-            QString = lbContainers[h].ToString();
-            QString = QString + " - " + Vr.DescStr;
+            string TempDesc = lbContainers[Poz].ToString();
+            TempDesc = TempDesc + " - " + Vr.DescStr;
             lbContainers.RemoveAt(DescCount);
-            lbContainers.Insert(h, QString);
+            lbContainers.Insert(Poz, TempDesc);
         }
     }
 }
