@@ -236,7 +236,7 @@ namespace CvrtJalmelio
                             }
                             break;
                         }
-                    case 18:  // Matazatrol M Plus.
+                    case 18:  // Mazatrol M Plus.
                         {
                             if (String.Compare(Vr.MazakStr, 0, "300", 0, 3, true) == 0)
                             {
@@ -905,7 +905,7 @@ namespace CvrtJalmelio
                 while (Counter != (Count + 1));
             }
             AddToList(Vr.DescCount);  // Add the new desc at the end of the Containers Array.
-            Vr.DescCount++;           // We need this for sorting the desctinatuon files.
+            Vr.DescCount++;           // We need this for sorting the destination files.
         }
 
         /// <summary>

@@ -437,7 +437,7 @@ namespace CvrtJalmelio
                             GetFusionWorkNos();
                         }
                         if (String.Compare(Vr.MazakStr, 0, "1100", 0, 4, true) == 0)
-                        {   // Fustion Series Needs this adjustment or detects ' CVT SRCS' string also which we do not want
+                        {   // Fusion Series Needs this adjustment or detects ' CVT SRCS' string also which we do not want
                             GetDescription(26, 0);
                         }
                         break;
@@ -699,7 +699,7 @@ namespace CvrtJalmelio
                         case '2': lbContainers.Add("TOOL FILE"); break;     // Tool File
                         case '3': if (Vr.SegVar2.Equals('1')) { lbContainers.Add("UPARM"); }
                             else { lbContainers.Add("MPARM"); }; break;     // System Macro - 'Main Program Macro' - for New Macro Type
-                        case '4': lbContainers.Add("TOOL-OFS"); break;      // Tool Offest
+                        case '4': lbContainers.Add("TOOL-OFS"); break;      // Tool Offset
                         case '5': lbContainers.Add("WORK SHEET"); break;    // Work Coordinate Offset
                         case '6': lbContainers.Add("CHUCK"); break;         // Chucking/Part Zero
                         case '7': lbContainers.Add("CCOND"); break;         // Cut Conditions
