@@ -27,12 +27,9 @@ namespace CvrtJalmelio
                     Vr.IntHexStr = IntVal.ToString("X7");
                     break;
 
-                // High digit first, as HexxyConvert reads this model. For example, 4660 becomes
+                // High digit first, as HexxyConvert reads model 99. For example, 4660 becomes
                 // "1234".
                 case 99:        // Genos iE460
-                    Vr.IntHexStr = IntVal.ToString("X4");
-                    break;
-
                 default:
                     Vr.IntHexStr = IntVal.ToString("X4");
                     break;
